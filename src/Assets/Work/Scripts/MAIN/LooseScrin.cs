@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LooseScrin : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
