@@ -125,6 +125,7 @@ public class StaticData
         PlayerLevel = 1;
         HigestLevel = 1;
         TutorialCompleted = false;
+        ally_info.Init(0, 0);
         StatLevels[StatType.health] = 1;
         StatLevels[StatType.energy] = 1;
         StatLevels[StatType.hunger] = 1;
@@ -181,7 +182,7 @@ public class AllyInfo
                   return i;
                 }
             }
-            return 0;
+            return levels_to_child.Length;
         }
     }
 
@@ -196,7 +197,7 @@ public class AllyInfo
                     return i;
                 }
             }
-            return 0;
+            return levels_to_ally.Length;
         }
     }
     public bool ChildAllowed { get { return (child_count < ChildCapacity); } }

@@ -33,7 +33,7 @@ public class TaskController : MonoBehaviour {
 	public int mission = 16;
 	
 	public bool IsBit(string key){
-		bool find = key == current_task.task_keys_values[0].task_key && current_task.action_req == TaskAction.Bite;
+		bool find = current_task.action_req == TaskAction.Bite && key == current_task.task_keys_values[0].task_key;
 		if(find){
             Task.TaskKeyValuePair val = current_task.task_keys_values.Find(x => x.task_key == key);
             val.value--;
@@ -104,7 +104,7 @@ public class TaskController : MonoBehaviour {
  	public void ItemEated(Food obj){
         Debug.Log("ItemEated " + name);
 		if(current_task.action_req == TaskAction.Eat) {
-			Task.TaskKeyValuePair findedKeyValPair = current_task.task_keys_values.First( x => obj.task_keys.Contains(x.task_key));
+			Task.TaskKeyValuePair findedKeyValPair = current_task.task_keys_values.FirstOrDefault( x => obj.task_keys.Contains(x.task_key));
 			if(findedKeyValPair != null && findedKeyValPair.value > 0) {
                 Debug.Log(current_task.ZoneReq && correct_zone || !current_task.ZoneReq);
 				if(current_task.ZoneReq && correct_zone || !current_task.ZoneReq) {

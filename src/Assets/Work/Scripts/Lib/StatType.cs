@@ -1,0 +1,7 @@
+public enum StatType
+{
+    health,
+    energy,
+    hunger,
+    water
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NPCDance : MonoBehaviour
+{
+    public string Key;
+}

@@ -1,0 +1,9 @@
+public enum TaskAction
+{
+    Eat,
+    Reach,
+    Kill,
+    Save,
+    Bring,
+    Bite
+}
