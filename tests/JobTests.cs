@@ -385,6 +385,8 @@ public class JobTests
         Assert.Equal("Mother (6)", missions.GetPointTarget(6).name);
         missions.TeleportFollowNPC();
         Assert.Equal(40, missions.setActiveObj[6].GetComponentInChildren<FollwingAnimals>().transform.position.z, 2);
+        missions.setActiveObj[14].SetActive(true);
+        Assert.Null(missions.GetPointTarget(1));
     }
 
     [Fact]

@@ -15,6 +15,10 @@ public class RuleTests
         StaticData.AddGold(1);
         Assert.Equal(new[] { 2, 1, 101 }, new[] { StaticData.PlayerLevel, StaticData.GoldTotal, StaticData.GoldCurrent });
         Assert.Equal(2, PlayerPrefs.GetInt("PlayerLevel"));
+        StaticData.PlayerLevel = 29;
+        StaticData.AddGold(30000);
+        StaticData.AddGold(30000);
+        Assert.Equal(31, StaticData.PlayerLevel);
     }
 
     [Fact]
@@ -41,6 +45,7 @@ public class RuleTests
         Task copy = task.Copy();
         Assert.Equal("Kill\nRats", copy.description);
         Assert.Equal(new[] { 5, 50 }, new[] { copy.TotalReq, copy.reward });
+        copy.task_keys_values[0].value--;
         copy.task_keys_values.Clear();
         Assert.Equal(5, task.TotalReq);
         Assert.Equal(0, new Task { task_keys_values = null }.TotalReq);

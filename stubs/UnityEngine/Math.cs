@@ -124,6 +124,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp(float value, float min, float max) { return Math.Clamp(value, min, max); }
+        public static int Min(int a, int b) { return Math.Min(a, b); }
     }
 
     public static class Random

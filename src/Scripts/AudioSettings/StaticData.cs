@@ -25,9 +25,9 @@ public class StaticData
     {
         GoldTotal += value;
         GoldCurrent += value;
-        if (GoldTotal > GoldToLevel[PlayerLevel - 1])
+        if (GoldTotal > GoldToLevel[Mathf.Min(PlayerLevel, GoldToLevel.Length) - 1])
         {
-            GoldTotal -= GoldToLevel[PlayerLevel - 1];
+            GoldTotal -= GoldToLevel[Mathf.Min(PlayerLevel, GoldToLevel.Length) - 1];
             PlayerLevel++;
         }
         Save();

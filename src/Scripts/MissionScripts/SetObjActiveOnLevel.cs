@@ -175,7 +175,7 @@ public class SetObjActiveOnLevel : MonoBehaviour {
     {
         var gos = GameObject.FindGameObjectsWithTag("Mother");
         Debug.Log(gos.Length);
-        var p = gos.FirstOrDefault(x => x.name.Contains(Mission.ToString())).transform;
+        var p = gos.FirstOrDefault(x => x.name.Contains("(" + Mission + ")"))?.transform;
         Debug.Log(p);
         setActiveObj[Mission].name = string.Format(" ({0}) {1}", Mission,"Bring");
         return p;

@@ -405,7 +405,7 @@ public class Task{
 		this.task_keys_values.CopyTo(arr, 0);
 		
 		return new Task{
-			task_keys_values = new System.Collections.Generic.List<TaskKeyValuePair>(arr),
+			task_keys_values = new System.Collections.Generic.List<TaskKeyValuePair>(arr.Select(x => new TaskKeyValuePair(x))),
 			action_req = this.action_req,
 			radius = this.radius,
 			point = this.point,
