@@ -73,7 +73,7 @@ public class NPCBehaviour : MonoBehaviour, IInterractable
         anim.Play("Attack");
     }
 
-    public void Method1()
+    public void HitPlayer()
     {
         PlayerController player = PlayerController.Instance;
         if (Vector3.SqrMagnitude(player.position - transform.position) < attack_range * attack_range)
