@@ -15,18 +15,18 @@ public class InterractableSercher : MonoBehaviour
 
     protected virtual void OnTriggerEnter(Collider trigger)
     {
-        IInterractable anim = trigger.GetComponent<IInterractable>();
-        if (anim != null)
+        IInterractable interractable = trigger.GetComponent<IInterractable>();
+        if (interractable != null)
             if (OnObjectEnter != null)
-                OnObjectEnter(anim);
+                OnObjectEnter(interractable);
     }
 
     protected virtual void OnTriggerExit(Collider trigger)
     {
-        IInterractable anim = trigger.GetComponent<IInterractable>();
-        if (anim != null)
+        IInterractable interractable = trigger.GetComponent<IInterractable>();
+        if (interractable != null)
             if (OnObjectExit != null)
-                OnObjectExit(anim);
+                OnObjectExit(interractable);
     }
 
 }
