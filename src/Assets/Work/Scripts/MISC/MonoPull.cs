@@ -5,22 +5,22 @@ public class MonoPull : MonoBehaviour {
 
     public static MonoPull Instance;
 
-    Dictionary<string, List<PullNode>> hash;
-    Dictionary<string, GameObject> aux;
+    Dictionary<string, List<PullNode>> pools;
+    Dictionary<string, GameObject> templates;
 
     public void Init()
     {
         Instance = this;
-        hash = new Dictionary<string, List<PullNode>>();
-        aux = new Dictionary<string, GameObject>();
+        pools = new Dictionary<string, List<PullNode>>();
+        templates = new Dictionary<string, GameObject>();
         for(int i = 0; i < transform.childCount; i++)
         {
             Transform tmpT = transform.GetChild(i);
-            hash.Add(tmpT.name, new List<PullNode>());
-            aux.Add(tmpT.name, tmpT.GetChild(0).gameObject);
+            pools.Add(tmpT.name, new List<PullNode>());
+            templates.Add(tmpT.name, tmpT.GetChild(0).gameObject);
             for (int j = 1; j < tmpT.childCount; j++)
             {
-                hash[tmpT.name].Add(new PullNode()
+                pools[tmpT.name].Add(new PullNode()
                 {
                     obj = tmpT.GetChild(j).gameObject
                 });
@@ -30,7 +30,7 @@ public class MonoPull : MonoBehaviour {
 
     public GameObject Pop(string key)
     {
-        PullNode data = hash[key].Find(x => !x.active);
+        PullNode data = pools[key].Find(x => !x.active);
         if (data == null)
             data = Extend(key);
         data.active = true;
@@ -40,23 +40,23 @@ public class MonoPull : MonoBehaviour {
 
     public void Return(GameObject obj, string key)
     {
-        PullNode data = hash[key].Find(x => x.obj == obj);
+        PullNode data = pools[key].Find(x => x.obj == obj);
         data.active = false;
         data.obj.SetActive(false);
     }
 
     public void Return(GameObject obj)
     {
-        string key = hash.First(x => x.Value.Find(y => y.obj == obj) != null).Key;
+        string key = pools.First(x => x.Value.Find(y => y.obj == obj) != null).Key;
         Return(obj, key);
     }
 
     PullNode Extend(string key)
     {
-        GameObject obj = Instantiate(aux[key]);
-        obj.transform.SetParent(aux[key].transform.parent);
+        GameObject obj = Instantiate(templates[key]);
+        obj.transform.SetParent(templates[key].transform.parent);
         PullNode item = new PullNode() { obj = obj };
-        hash[key].Add(item);
+        pools[key].Add(item);
         return item;
     }
 
