@@ -274,8 +274,7 @@ public class TaskController : MonoBehaviour {
             string desc = string.Format("[{0}] {1} {2} {3} {4}", i, cells[0], cells[1], cells[2], cells[3]);
             string act_str = cells[0];
             Debug.Log(act_str);
-            System.Type type = typeof(TaskAction);
-            TaskAction action = (TaskAction)System.Enum.Parse(type, act_str);
+            TaskAction action = (TaskAction)System.Enum.Parse(typeof(TaskAction), act_str);
             string parsed_target_point = Regex.Match(cells[3], @"[0-9]+").Value;
             Transform target_point = MP[parsed_target_point];
             string parsed_target_text = Regex.Match(cells[1], @"[A-Z,a-z]+").Value;
@@ -298,9 +297,8 @@ public class TaskController : MonoBehaviour {
         string text = Mission.text;
         System.Collections.Generic.List<string> descriptions = text.Split('\n').ToList();
         foreach (string description in descriptions) {
-            string copy = description;
             int index = descriptions.IndexOf(description);
-            tasks[index].description = copy;
+            tasks[index].description = description;
         }
     }
 
