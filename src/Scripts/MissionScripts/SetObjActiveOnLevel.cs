@@ -65,9 +65,9 @@ public class SetObjActiveOnLevel : MonoBehaviour {
 
     private bool FindWhitKey(string key)
     {
-        foreach (var NPCDance in setActiveObj[StaticData.MissionLevel].GetComponentsInChildren<NPCDance>())
+        foreach (var dance in setActiveObj[StaticData.MissionLevel].GetComponentsInChildren<NPCDance>())
         {
-            if (NPCDance.Key == key)
+            if (dance.Key == key)
             {
                 Debug.Log("Whale");
                 return true;
