@@ -7,7 +7,7 @@ using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
 
-// One short test a job of shared/jobs.md, through the example's scenes.
+// One short test for each thing the game does, through the example's scenes.
 public class JobTests
 {
     static string Printed(Action action)

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// The rules the jobs rest on.
+// The rules that the game rests on.
 public class RuleTests
 {
     [Fact]
