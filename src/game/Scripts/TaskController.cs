@@ -399,11 +399,8 @@ public class Task{
     }
 
     public Task Copy(){
-        TaskKeyValuePair[] arr = new TaskKeyValuePair[this.task_keys_values.Count];
-		this.task_keys_values.CopyTo(arr, 0);
-		
 		return new Task{
-			task_keys_values = new System.Collections.Generic.List<TaskKeyValuePair>(arr.Select(x => new TaskKeyValuePair(x))),
+			task_keys_values = new System.Collections.Generic.List<TaskKeyValuePair>(this.task_keys_values.Select(x => new TaskKeyValuePair(x))),
 			action_req = this.action_req,
 			radius = this.radius,
 			point = this.point,
